@@ -1,5 +1,4 @@
 using System;
-using System.Net.NetworkInformation;
 using System.Threading.Tasks;
 
 namespace _Lock
@@ -8,22 +7,19 @@ namespace _Lock
   {
     public Task AttachMachine()
     {
-      Task tareaAttach=Task.Factory.StartNew(() =>
+      return Task.Factory.StartNew(() =>
       {
         string attachquery = Convert.ToString(Config.user.ID) + "|" + LockMacCode.MacCode + "|" + LockMacCode.GetMacName() + "|" + Config.common.AppName + "|" + Config.common.AppVersion;
         DataExchange.POSTData("I", attachquery);
       });
-      return tareaAttach;
     }
 
     public Task DetachMachine()
     {
-      Task tareaDetach=Task.Factory.StartNew(() =>
+      return Task.Factory.StartNew(() =>
       {
-        string deattachquery = LockMacCode.MacCode;
-        DataExchange.POSTData("J", deattachquery);
+        DataExchange.POSTData("J", LockMacCode.MacCode);
       });
-      return tareaDetach;
     }
 
   }
