@@ -48,9 +48,8 @@ namespace _Lock
       if (Config.common.drive == string.Empty)
         return false;
       
-      string comandantix = Config.common.drive;
-      DriveInfo comandantixinfo = new DriveInfo(comandantix);
-      return (comandantixinfo.DriveType == DriveType.Removable);
+      DriveInfo driveInfo = new DriveInfo(Config.common.drive);
+      return driveInfo.DriveType == DriveType.Removable;
     }
 
     public static string DataBasePath()
