@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.NetworkInformation;
 using System.Text;
 using System.Windows.Forms;
 using System.Resources;
@@ -78,8 +77,7 @@ namespace _Lock
       {
         if (result.Substring(0, 2) == "OK")
         {
-          int nDias= SysUtils.StrToIntDef(result.Substring(2), 0);
-          return nDias;
+          return SysUtils.StrToIntDef(result.Substring(2), 0);
         }
       }
       return 0;
@@ -139,7 +137,7 @@ namespace _Lock
         Config.user.LicCode = output[9];
         Config.user.Comments = output[10];
         if (output.Count() > 11)
-          Config.common.AppMacFlag = (output[11] == "0" ? false : true);
+          Config.common.AppMacFlag = output[11] != "0";
         else
           Config.common.AppMacFlag = true;
       }
@@ -165,7 +163,7 @@ namespace _Lock
               List<string> output = SplitListToUserValues(status);
               if (Config.common.Status > 0)
                 WriteUserData(ListToString(output, '|'));
-              result = Convert.ToInt32(Config.common.Status);
+              result = Config.common.Status;
             }
           }
         }
@@ -184,7 +182,7 @@ namespace _Lock
       else if (statusresult.Length > 1 && statusresult.Substring(0, 2) == "OK")
       {
         Config.common.Status = status;
-        return Convert.ToInt32(Config.common.Status);
+        return Config.common.Status;
       }
       return -1;
     }
@@ -195,8 +193,7 @@ namespace _Lock
       if (Config.configData.CultureName == null)
         Config.configData.CultureName = System.Threading.Thread.CurrentThread.CurrentUICulture.Name;
       string culture = Config.configData.CultureName;
-      string r = rm.GetString(value, System.Globalization.CultureInfo.GetCultureInfo(culture));
-      return r;
+      return rm.GetString(value, System.Globalization.CultureInfo.GetCultureInfo(culture));
     }
   }
 }
